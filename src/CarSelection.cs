@@ -50,6 +50,7 @@ public class CarSelection : MonoBehaviour
     }
     private void FixedUpdate()
     {
+        carHolder.rotation = Quaternion.RotateTowards(carHolder.rotation, targetRotation, 5);
     }
     public void OnClickSelect()
     {
@@ -112,7 +113,7 @@ public class CarSelection : MonoBehaviour
         currentCarTemp = num;
         currentCarTransform = carHolder.GetChild(currentCarTemp);
         Vector3 r = targetRotation.eulerAngles;
-        r.y = num * 6;
+        r.y = num * -60;
         targetRotation.eulerAngles = r;
     }
     public void OnClickLeft()
