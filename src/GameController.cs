@@ -78,8 +78,8 @@ public class GameController : MonoBehaviour
 
         if (gameData.mode == 0)
         {
-            // Integer Random.Range excludes its max, so r falls in 0..childCount-2.
-            int r = Random.Range(0, taxiPos.childCount - 1);
+            // Integer Random.Range excludes its max, so r falls in 0..childCount-1.
+            int r = Random.Range(0, taxiPos.childCount);
             taxi.position = taxiPos.GetChild(r).position;
             taxi.rotation = taxiPos.GetChild(r).rotation;
         }
@@ -224,7 +224,7 @@ public class GameController : MonoBehaviour
 
         StopAllCoroutines();
         isGameOver = true;
-        // Reasons 1 and 2 show the same text. Any other value keeps whatever the label already
+        // Reason 1 is the river and 2 a crash. Any other value keeps whatever the label already
         // held.
         if (reason == 0)
         {
@@ -236,7 +236,7 @@ public class GameController : MonoBehaviour
         }
         else if (reason == 2)
         {
-            missionFailReasonText.text = "You can't drive in the river.";
+            missionFailReasonText.text = "You crashed into another car.";
         }
         missionFailPanel.SetActive(true);
         gameplayPanel.SetActive(false);
