@@ -26,8 +26,8 @@ public class JSON_D : MonoBehaviour
         yield return www;
         string json = www.text;
         Debug.Log(json);
-        // The whole response is mapped as one object, without trimming any brackets.
-        JsonData deserializedClass = JsonMapper.ToObject<JsonData>(json);
+        // The response is a listing, an array, so its first entry is mapped.
+        JsonData deserializedClass = JsonMapper.ToObject<JsonData[]>(json)[0];
         Debug.Log(deserializedClass.id);
     }
 
