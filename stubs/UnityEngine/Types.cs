@@ -166,12 +166,10 @@ namespace UnityEngine
         public Texture2D(int width, int height) => (this.width, this.height) = (width, height);
     }
 
+    /// <summary>A sprite made from a texture is named by its size.</summary>
     public class Sprite : Object
     {
-        public Texture2D texture;
-        public Rect rect;
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) =>
-            new() { texture = texture, rect = rect, name = rect.width + "x" + rect.height };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new() { name = rect.width + "x" + rect.height };
     }
 
     /// <summary>Downloads at once with HttpClient, so the machine's http_proxy setting applies.</summary>
