@@ -14,9 +14,9 @@ public class PassengerController : MonoBehaviour
 	void Update ()
     {
         // Sets the taxi door as the destination every frame, since the taxi moves. The agent stops
-        // within 0.5 units.
+        // within 0.5 units, once its path is ready (remainingDistance reads 0 before that).
         agent.SetDestination(target.position);
-        if (agent.remainingDistance < 0.5f)
+        if (!agent.pathPending && agent.remainingDistance < 0.5f)
         {
             agent.isStopped = true;
         }

@@ -245,19 +245,27 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEngine.AI
 {
-    /// <summary>Walks straight toward its destination at 3.5 units a second; no navigation mesh.</summary>
+    /// <summary>
+    /// Walks straight toward its destination at 3.5 units a second; no navigation mesh. The first
+    /// path is ready on the agent's next frame, and until then remainingDistance reads 0.
+    /// </summary>
     public class NavMeshAgent : Behaviour
     {
         Vector3 destination;
+        bool hasPath;
         public bool isStopped;
-        public float remainingDistance => Vector3.Distance(transform.position, destination);
+        public bool pathPending { get; private set; }
+        public float remainingDistance => hasPath ? Vector3.Distance(transform.position, destination) : 0;
         public bool SetDestination(Vector3 target)
         {
             destination = target;
+            pathPending = !hasPath;
             return true;
         }
         void Update()
         {
+            hasPath |= pathPending;
+            pathPending = false;
             if (!isStopped) transform.position = Vector3.MoveTowards(transform.position, destination, 3.5f * Time.deltaTime);
         }
     }
