@@ -260,6 +260,7 @@ public class GameController : MonoBehaviour
 
     public void OnClickReplay()
     {
+        Time.timeScale = 1;
         SceneManager.LoadScene("game");
     }
 

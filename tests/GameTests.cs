@@ -186,7 +186,8 @@ public class GameTests : Play
         Do("click GameController OnClickResume", "wait 1");
         Assert.False(Shown("Paused"));
         Assert.Equal(Game.levelTimes[19] - 2, Game.timer);
-        Do("click GameController OnClickReplay", "wait 0.1");
+        Do("click GameController OnClickPause", "click GameController OnClickReplay", "wait 0.1");
+        Assert.Equal(1, Time.timeScale);
         Assert.True(Shown("Level20(Clone)"));
         Assert.True(Shown("Info"));
         Do("click GameController OnClickNext", "wait 0.1");
