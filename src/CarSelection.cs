@@ -62,6 +62,7 @@ public class CarSelection : MonoBehaviour
             {
                 SceneManager.LoadSceneAsync("game");
                 loadingPanel.SetActive(true);
+                gameData.currentCar = currentCar;
             }
             else
             {

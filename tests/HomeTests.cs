@@ -159,7 +159,9 @@ public class VehicleTests : Play
         Assert.True(Shown("Levels"));
         Assert.Equal(2, Host.gameData.currentCar);
         Host.gameData.mode = 0;
+        Host.gameData.currentCar = 0;
         Do("click Vehicles SetActive true", "click Vehicles OnClickSelect", "wait 0.1");
+        Assert.Equal(2, Host.gameData.currentCar);
         Assert.True(Shown("GameController"));
     }
 }
