@@ -87,8 +87,8 @@ public class GameController : MonoBehaviour
         {
             // In level mode, the level prefab and the taxi spawn point are both picked by
             // currentLevel, so levels and taxiPos children must line up by index.
-            GameObject t = Instantiate(levels[currentLevel]);
-            t.SetActive(true);
+            GameObject level = Instantiate(levels[currentLevel]);
+            level.SetActive(true);
             taxi.position = taxiPos.GetChild(currentLevel).position;
             taxi.rotation = taxiPos.GetChild(currentLevel).rotation;
             StartMission();
@@ -134,16 +134,16 @@ public class GameController : MonoBehaviour
     /// </summary>
     IEnumerator TimerCoroutine()
     {
-        bool testing = false;
+        bool hurried = false;
 
         timerText.transform.parent.gameObject.SetActive(true);
 
         timer = levelTimes[currentLevel];
         while (timer > 0)
         {
-            if (timer < 10 && !testing)
+            if (timer < 10 && !hurried)
             {
-                testing = true;
+                hurried = true;
                 timerText.color = Color.red;
 
                 if (FindObjectOfType<CarController>().isCustomerIn)
@@ -201,13 +201,13 @@ public class GameController : MonoBehaviour
 
         // LevelsUnlocked holds the highest open level index. It rises by one only when the highest
         // open level is finished, capped at 19: a saved 3 plus finishing level 3 gives 4.
-        int carNum = PlayerPrefs.GetInt("LevelsUnlocked");
-        if (carNum < 19)
+        int levelsUnlocked = PlayerPrefs.GetInt("LevelsUnlocked");
+        if (levelsUnlocked < 19)
         {
-            if(currentLevel >= carNum)
+            if(currentLevel >= levelsUnlocked)
             {
-                carNum++;
-                PlayerPrefs.SetInt("LevelsUnlocked", carNum);
+                levelsUnlocked++;
+                PlayerPrefs.SetInt("LevelsUnlocked", levelsUnlocked);
             }
         }
         // Invoke runs on scaled time, so the panel appears after 5 game seconds.
