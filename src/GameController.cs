@@ -224,17 +224,16 @@ public class GameController : MonoBehaviour
 
         StopAllCoroutines();
         isGameOver = true;
-        // Reason 1 is the river and 2 a crash. Any other value keeps whatever the label already
-        // held.
+        // A reason not named below keeps whatever the label already held.
         if (reason == 0)
         {
             missionFailReasonText.text = "Time's Up, hurry up next time.";
         }
-        else if (reason == 1)
+        else if (reason == EnumClass.FailCause.Water)
         {
             missionFailReasonText.text = "You can't drive in the river.";
         }
-        else if (reason == 2)
+        else if (reason == EnumClass.FailCause.Crash)
         {
             missionFailReasonText.text = "You crashed into another car.";
         }
