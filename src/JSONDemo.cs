@@ -71,17 +71,17 @@ public class JSONDemo : MonoBehaviour
         // Splits the listing by hand: it drops the outer brackets, splits on "}" and adds it back,
         // and strips the leading comma from later entries. This assumes flat entries with no "}"
         // inside values.
-        string temp = www.text.Substring(1, (www.text.Length - 2));
-        string[] temp2 = temp.Split("}"[0]);
-        temp2[0] += "}";
-        for (int i = 1; i < temp2.Length - 1; i++)
+        string listing = www.text.Substring(1, (www.text.Length - 2));
+        string[] entries = listing.Split('}');
+        entries[0] += "}";
+        for (int i = 1; i < entries.Length - 1; i++)
         {
-            temp2[i] = temp2[i].Substring(1);
-            temp2[i] += "}";
-            print(temp2[i]);
+            entries[i] = entries[i].Substring(1);
+            entries[i] += "}";
+            print(entries[i]);
         }
 
-        string json = temp2[num];
+        string json = entries[num];
         data = JsonUtility.FromJson<JsonData>(json);
         string imageUrl = data.app_img;
         WWW imageWWW = new WWW(imageUrl);

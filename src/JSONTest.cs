@@ -96,8 +96,7 @@ public class JSONTest : MonoBehaviour
         yield return www;
         // Drops the first and last characters of the response. A response shorter than two
         // characters makes Substring throw.
-        string temp = www.text.Substring(1, (www.text.Length - 2));
-        string json = temp;
+        string json = www.text.Substring(1, (www.text.Length - 2));
         Debug.Log(json);
         // LitJson maps keys to the fields of JsonData by name.
         JsonData deserializedClass = JsonMapper.ToObject<JsonData>(json);
