@@ -58,8 +58,8 @@ public class MainMenu : MonoBehaviour
         // initialize, and any other value passes false.
         if (PlayerPrefs.HasKey("UserConsent"))
         {
-            int a = PlayerPrefs.GetInt("UserConsent");
-            if(a==0)
+            int consent = PlayerPrefs.GetInt("UserConsent");
+            if(consent==0)
             {
                 ConsoliAds.Instance.initialize(true);
             }
@@ -185,10 +185,10 @@ public class MainMenu : MonoBehaviour
     /// Storing the answer keeps the popup from showing again. It uses the same 0-to-true mapping as
     /// Start.
     /// </summary>
-    public void SetUserConsent(int a)
+    public void SetUserConsent(int consent)
     {
-        PlayerPrefs.SetInt("UserConsent", a);
-        if (a == 0)
+        PlayerPrefs.SetInt("UserConsent", consent);
+        if (consent == 0)
         {
             ConsoliAds.Instance.initialize(true);
         }
