@@ -89,7 +89,7 @@ namespace UnityEngine
     public class Transform : Component
     {
         Vector3 place;
-        Transform up;
+        Transform parentTransform;
         readonly List<Transform> children = new();
         public Quaternion rotation { get; set; }
         public Vector3 position
@@ -103,11 +103,11 @@ namespace UnityEngine
         }
         public Transform parent
         {
-            get => up;
+            get => parentTransform;
             set
             {
-                up?.children.Remove(this);
-                up = value;
+                parentTransform?.children.Remove(this);
+                parentTransform = value;
                 value?.children.Add(this);
             }
         }
